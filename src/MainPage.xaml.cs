@@ -116,8 +116,6 @@ namespace HandyLottery
                     tbStatus.Visibility = System.Windows.Visibility.Visible;
                     tbRandomNumber.Visibility = System.Windows.Visibility.Collapsed;
                 }
-                // IsTimerRunning is only ever saved as false here, so the timer never resumes on
-                // its own.
                 if (IsTimerRunning)
                 {
                     timer.Start();
@@ -132,6 +130,7 @@ namespace HandyLottery
         {
             base.OnNavigatedFrom(e);
 
+            IsTimerRunning = timer.IsEnabled;
             AppSettingHelper.AddOrUpdateValue("NumberStart", NumberStart);
             AppSettingHelper.AddOrUpdateValue("NumberEnd", NumberEnd);
             AppSettingHelper.AddOrUpdateValue("NumberSumLucky", NumberSumLucky);

@@ -54,7 +54,6 @@ namespace PhoneHost
         static void Do(FrameworkElement page, string[] words)
         {
             object named = words.Length > 1 ? page.FindName(words[1]) : null;
-            int milliseconds = 0;
             switch (words[0])
             {
                 case "tap" when named is ButtonBase button:
@@ -66,7 +65,7 @@ namespace PhoneHost
                 case "swipe":
                     pivot.SelectedIndex = (pivot.SelectedIndex + 1) % pivot.Items.Count;
                     break;
-                case "wait" when words.Length == 2 && int.TryParse(words[1], out milliseconds):
+                case "wait" when words.Length == 2 && int.TryParse(words[1], out int milliseconds):
                     DispatcherTimer.Run(TimeSpan.FromMilliseconds(milliseconds));
                     break;
                 default:

@@ -32,7 +32,7 @@ namespace System.Windows
         public static void LoadComponent(object component, Uri resourceLocator)
         {
             string path = resourceLocator.OriginalString;
-            XamlLoader.Load(component, XamlLoader.Read(component.GetType().Assembly, path.Substring(path.IndexOf("component/") + 10)));
+            XamlLoader.Load(component, XamlLoader.Read(component.GetType().Assembly, path.Substring(path.IndexOf("component/") + 10)), component);
         }
 
         /// <summary>
@@ -130,8 +130,10 @@ namespace System.Windows.Threading
 
         public void Start()
         {
-            started.Remove(this);
-            started.Add(this);
+            if (!IsEnabled)
+            {
+                started.Add(this);
+            }
             due = now + Interval;
         }
 

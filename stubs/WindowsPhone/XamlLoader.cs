@@ -30,12 +30,11 @@ namespace System.Windows
             return Activator.CreateInstance(assembly.GetType((string)Read(assembly, path).Attribute(x + "Class"), true));
         }
 
-        internal static void Load(object component, XElement root)
-        {
-            Fill(component, root, component);
-        }
-
-        static void Fill(object target, XElement element, object component)
+        /// <summary>
+        /// Applies the element to the target; the component, the tree's root, holds the handlers and
+        /// the names.
+        /// </summary>
+        internal static void Load(object target, XElement element, object component)
         {
             foreach (XAttribute attribute in element.Attributes())
             {
@@ -99,7 +98,7 @@ namespace System.Windows
                 .Select(assembly => assembly.GetType(space + "." + element.Name.LocalName))
                 .First(found => found != null);
             object created = Activator.CreateInstance(type);
-            Fill(created, element, component);
+            Load(created, element, component);
             return created;
         }
     }

@@ -163,11 +163,12 @@ namespace HandyLottery
         private void btnStart_Click(object sender, RoutedEventArgs e)
         {
             bool isChecked = true;
+            int numberStart = 0, numberEnd = 0, numberSumLucky = 0;
             try
             {
                 // Each field is parsed on its own so one bad field marks the whole form invalid
                 // without skipping the others.
-                NumberStart = Convert.ToInt32(txtNumberStart.Text.Trim());
+                numberStart = Convert.ToInt32(txtNumberStart.Text.Trim());
             }
             catch
             {
@@ -175,7 +176,7 @@ namespace HandyLottery
             }
             try
             {
-                NumberEnd = Convert.ToInt32(txtNumberEnd.Text.Trim());
+                numberEnd = Convert.ToInt32(txtNumberEnd.Text.Trim());
             }
             catch
             {
@@ -183,7 +184,7 @@ namespace HandyLottery
             }
             try
             {
-                NumberSumLucky = Convert.ToInt32(txtNumberSumLucky.Text.Trim());
+                numberSumLucky = Convert.ToInt32(txtNumberSumLucky.Text.Trim());
             }
             catch
             {
@@ -191,19 +192,19 @@ namespace HandyLottery
             }
             if (isChecked)
             {
-                if (NumberStart >= NumberEnd)
+                if (numberStart >= numberEnd)
                 {
                     MessagePrompt mp = new MessagePrompt();
                     mp.Message = "结束数字必须大于起始数字";
                     mp.Show();
                 }
-                else if (NumberSumLucky <= 0)
+                else if (numberSumLucky <= 0)
                 {
                     MessagePrompt mp = new MessagePrompt();
                     mp.Message = "抽奖数量必须大于0";
                     mp.Show();
                 }
-                else if (NumberEnd - NumberStart <= NumberSumLucky)
+                else if (numberEnd - numberStart <= numberSumLucky)
                 {
                     MessagePrompt mp = new MessagePrompt();
                     mp.Message = "抽奖数量设置的太多了";
@@ -211,6 +212,10 @@ namespace HandyLottery
                 }
                 else
                 {
+                    // The round in progress keeps its numbers until a new one is accepted.
+                    NumberStart = numberStart;
+                    NumberEnd = numberEnd;
+                    NumberSumLucky = numberSumLucky;
                     AppSettingHelper.AddOrUpdateValue("NumberStart", NumberStart);
                     AppSettingHelper.AddOrUpdateValue("NumberEnd", NumberEnd);
                     AppSettingHelper.AddOrUpdateValue("NumberSumLucky", NumberSumLucky);

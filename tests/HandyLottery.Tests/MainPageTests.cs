@@ -94,6 +94,20 @@ namespace HandyLottery.Tests
         }
 
         [Fact]
+        public void RejectedNewRoundLeavesTheRollingRoundItsNumbers()
+        {
+            NewRound("1", "10", "3");
+            Named<Button>("btnOK").Tap();
+            NewRound("10", "5", "3");
+            DispatcherTimer.Run(TimeSpan.FromMilliseconds(100));
+            Named<Button>("btnOK").Tap();
+
+            Assert.InRange(Winners().Single(), 1, 9);
+            app.RootFrame.Navigate(new Uri("/MainPage.xaml", UriKind.Relative));
+            Assert.Equal(10, settings["NumberEnd"]);
+        }
+
+        [Fact]
         public void DrawAddsEachStoppedNumberWithoutRepeatUntilTheCount()
         {
             Named<Button>("btnOK").Tap();
